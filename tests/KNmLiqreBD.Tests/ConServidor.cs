@@ -37,10 +37,11 @@ namespace KNmLiqreBD.Tests
             return "P" + Guid.NewGuid().ToString("N");
         }
 
-        protected void Escribir(string proveedor, params object[] filas)
+        protected void Escribir(string proveedor, params object[][] filas)
         {
             int errores;
-            servidor.AS_ApplyUpdates(proveedor, filas, 0, out errores, ref ownerData);
+            object delta = Array.ConvertAll(filas, fila => (object)fila);
+            servidor.AS_ApplyUpdates(proveedor, delta, 0, out errores, ref ownerData);
         }
 
         protected object[] Leer(string proveedor, out int recsOut)
