@@ -64,6 +64,11 @@ namespace KNmLiqreWCF
             return filas;
         }
 
+        private static object[] PrimeraFila(IEnumerable<object[]> filas, object primerValor)
+        {
+            return filas.FirstOrDefault(fila => fila.Length > 0 && Equals(fila[0], primerValor));
+        }
+
         private static int Agregar(string proveedor, object[] fila)
         {
             lock (proveedores)
@@ -160,7 +165,7 @@ namespace KNmLiqreWCF
             VerificarSesion();
             lock (proveedores)
             {
-                return Filas(ProviderName).FirstOrDefault(fila => fila.Length > 0 && Equals(fila[0], Row));
+                return PrimeraFila(Filas(ProviderName), Row);
             }
         }
 
@@ -216,8 +221,16 @@ namespace KNmLiqreWCF
             lock (proveedores)
             {
                 List<object[]> programas;
-                proveedores.TryGetValue("PROGRAMAS", out programas);
-                pDataOUT = pArrPrograma.Select(codigo => (programas ?? new List<object[]>()).Where(fila => fila.Length > 1 && Equals(fila[0], codigo)).Select(fila => fila[1]).FirstOrDefault() ?? "").ToArray();
+                if (!proveedores.TryGetValue("PROGRAMAS", out programas))
+                {
+                    programas = new List<object[]>();
+                }
+                pDataOUT = new object[pArrPrograma.Length];
+                for (int i = 0; i < pArrPrograma.Length; i++)
+                {
+                    object[] fila = PrimeraFila(programas, pArrPrograma[i]);
+                    pDataOUT[i] = fila != null && fila.Length > 1 ? fila[1] : "";
+                }
             }
         }
 
