@@ -26,7 +26,7 @@ namespace KNmLiqreWCF
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(ServidorLiqre));
-            ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(IKNmLiqreWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + puerto + "/KNmLiqreWCF");
+            ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(IKNmLiqreWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + puerto + "/KNmLiqreWCF");
             KactusDiscovery.KnownTypes.Apply(endpoint);
             host.Open();
             return host;
