@@ -71,17 +71,7 @@ namespace KNmLiqreBD
             catch (TimeoutException hTEx)
             {
                 InicializaServer();
-                object objResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (objResult == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                {
-                    return objResult;
-                }
-
+                throw new COMException(hTEx.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -302,13 +292,13 @@ namespace KNmLiqreBD
             {
                 p_data_out = 0;
                 p_txtError = hCEx.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException hTEx)
             {
                 p_data_out = 0;
                 p_txtError = hTEx.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -507,11 +497,7 @@ namespace KNmLiqreBD
             catch (TimeoutException hTEx)
             {
                 InicializaServer();
-                object[] hDataIN = (object[])pDataIN;
-                object[] hDataOUT;
-                int result = com.EjecutarSQL(hDataIN, out hDataOUT, out pStError);
-                pDataOUT = hDataOUT;
-                return result;
+                throw new COMException(hTEx.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
