@@ -10,41 +10,41 @@ namespace KNmLiqreBD.Example
     {
         public static int Main(string[] args)
         {
-            string valueA = args.Length > 0 ? args[0] : "localhost:8090";
-            string valueB = args.Length > 1 ? args[1] : "KNmLiqreWCF";
+            string servidor = args.Length > 0 ? args[0] : "localhost:8090";
+            string servicio = args.Length > 1 ? args[1] : "KNmLiqreWCF";
             string usuario = args.Length > 2 ? args[2] : "NOMINA";
-            KNmLiqre servidor = new KNmLiqre();
+            KNmLiqre appServer = new KNmLiqre();
             try
             {
-                servidor.Set_Appserver(valueA, valueB);
+                appServer.Set_Appserver(servidor, servicio);
                 object datosLogin;
                 string error;
-                int resultado = servidor.ProgramLogin(new object[] { usuario }, out datosLogin, out error);
+                int resultado = appServer.ProgramLogin(new object[] { usuario }, out datosLogin, out error);
                 Console.WriteLine("ProgramLogin: " + resultado + " " + error);
                 if (resultado == 1)
                 {
                     return 1;
                 }
 
-                servidor.AsignaEmpresa(new object[] { "EMPRESA01" });
+                appServer.AsignaEmpresa(new object[] { "EMPRESA01" });
                 int errores;
                 object ownerData = null;
                 object delta = new object[] { new object[] { 1, "Ana Pérez", usuario }, new object[] { 2, "Luis Gómez", usuario } };
-                servidor.AS_ApplyUpdates("EMPLEADOS", delta, 0, out errores, ref ownerData);
+                appServer.AS_ApplyUpdates("EMPLEADOS", delta, 0, out errores, ref ownerData);
 
                 int recsOut;
                 object parametros = DBNull.Value;
-                object[] filas = (object[])servidor.AS_GetRecords("EMPLEADOS", -1, out recsOut, 0, null, ref parametros, ref ownerData);
+                object[] filas = (object[])appServer.AS_GetRecords("EMPLEADOS", -1, out recsOut, 0, null, ref parametros, ref ownerData);
                 Console.WriteLine("AS_GetRecords: RecsOut " + recsOut);
                 foreach (object[] fila in filas)
                 {
                     Console.WriteLine("  " + string.Join(" | ", fila));
                 }
 
-                Console.WriteLine("BuscarFechaServidor: " + servidor.BuscarFechaServidor());
+                Console.WriteLine("BuscarFechaServidor: " + appServer.BuscarFechaServidor());
 
                 object resultadoSQL;
-                resultado = servidor.EjecutarSQL(new object[] { "select * from EMPLEADOS" }, out resultadoSQL, out error);
+                resultado = appServer.EjecutarSQL(new object[] { "select * from EMPLEADOS" }, out resultadoSQL, out error);
                 Console.WriteLine("EjecutarSQL: " + resultado + " " + error);
                 foreach (object[] fila in (object[])resultadoSQL)
                 {
@@ -59,7 +59,7 @@ namespace KNmLiqreBD.Example
             }
             finally
             {
-                servidor.Dispose();
+                appServer.Dispose();
             }
         }
     }

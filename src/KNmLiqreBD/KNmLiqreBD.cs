@@ -15,8 +15,8 @@ namespace KNmLiqreBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_servicio;
 
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -25,7 +25,7 @@ namespace KNmLiqreBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_servicio);
             int result = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             if (result == 1)
@@ -260,12 +260,12 @@ namespace KNmLiqreBD
         }
 
         #region Members...1
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStServicio)
         {
 
-            g_valueA = valueA;
-            g_valueB = valueB;
-            KactusDiscovery.ServiceWrapper<ServiceReference.IKNmLiqreWCF> discoveredService = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmLiqreWCF>(valueA, valueB);
+            g_servidor = pStServidor;
+            g_servicio = pStServicio;
+            KactusDiscovery.ServiceWrapper<ServiceReference.IKNmLiqreWCF> discoveredService = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmLiqreWCF>(pStServidor, pStServicio);
             com = discoveredService.Channel;
 
 

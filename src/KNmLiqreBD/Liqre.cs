@@ -8,7 +8,7 @@ namespace KNmLiqreBD
     [Guid("3225FCC6-0067-4651-A738-3DB517EDAB09")]
     public interface IKNmLiqre
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
