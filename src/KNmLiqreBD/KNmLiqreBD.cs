@@ -259,7 +259,7 @@ namespace KNmLiqreBD
             }
         }
 
-        #region Members...1
+        #region miembros IKNmLiqre
         public void Set_Appserver(string pStServidor, string pStServicio)
         {
 
@@ -507,7 +507,7 @@ namespace KNmLiqreBD
 
         #endregion
 
-        #region miembros IDisposable...1
+        #region miembros IDisposable
 
         public void Dispose()
         {
@@ -525,7 +525,7 @@ namespace KNmLiqreBD
         }
         #endregion
 
-        #region Members...1
+        #region eventos del canal
 
         #region OnChannelFaulted
         private void OnChannelFaulted(object sender, EventArgs e)
