@@ -54,7 +54,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -104,7 +104,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objResult = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref hDataIN, ref OwnerData);
@@ -112,7 +112,7 @@ namespace KNmLiqreBD
                 return objResult;
             }
 
-            catch (TimeoutException hTEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object objResult = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref hDataIN, ref OwnerData);
@@ -144,7 +144,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, hDataIN);
@@ -170,7 +170,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -195,7 +195,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -220,7 +220,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -485,7 +485,7 @@ namespace KNmLiqreBD
             {
                 throw new COMException(hFault.Message);
             }
-            catch (CommunicationException hCEx)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object[] hDataIN = (object[])pDataIN;
