@@ -425,9 +425,7 @@ namespace KNmLiqreBD
             try
             {
                 object[] hDataIN = (object[])pDataIN;
-                int result = com.GenerarRMT(hDataIN);
-
-                return result;
+                return com.GenerarRMT(hDataIN);
             }
             catch (FaultException hFault)
             {
